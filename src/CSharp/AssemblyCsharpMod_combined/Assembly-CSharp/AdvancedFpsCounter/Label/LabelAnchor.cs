@@ -1,0 +1,10 @@
+namespace CodeStage.AdvancedFPSCounter.Label
+{
+	public enum LabelAnchor : byte
+	{
+		UpperLeft,
+		UpperRight,
+		LowerLeft,
+		LowerRight,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Exploder
+{
+	public enum DeactivateOptions
+	{
+		Never,
+		OutsideOfCamera,
+		Timeout,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Exploder
+{
+	public enum FadeoutOptions
+	{
+		None,
+		FadeoutAlpha,
+		ScaleDown,
+	}
+}

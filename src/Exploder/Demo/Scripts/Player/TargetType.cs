@@ -1,0 +1,10 @@
+namespace Exploder.Demo
+{
+    public enum TargetType
+    {
+        DestroyableObject,
+        UseObject,
+        Default,
+        None
+    }
+}
