@@ -12,6 +12,7 @@ public class Tile : MonoBehaviour
 	public Transform PORTAL;
 	public Transform SPARK;
 	Rigidbody RB;
+	Core CORE;
 
 	private static Dictionary<string,int> bn;
 
@@ -97,5 +98,27 @@ public class Tile : MonoBehaviour
 
 		if (PORTAL != null && GEM == null) PORTAL.gameObject.SetActive(true);
 		if (SPARK != null && GEM == null) SPARK.gameObject.SetActive(true);
+	}
+
+	void OnMouseDown()
+	{
+		DRAG().DOWN(this);
+	}
+
+	void OnMouseEnter()
+	{
+		DRAG().ENTER(this);
+	}
+
+	void OnMouseUp()
+	{
+		DRAG().UP();
+	}
+
+	Drag DRAG()
+	{
+		if (CORE == null)
+			CORE = GameObject.Find("! CORE !").GetComponent<Core>();
+		return CORE.DRAG;
 	}
 }

@@ -124,8 +124,8 @@ public class Game : MonoBehaviour {
 			string [] SPLIT = CORE.SPLIT (PORTALS[i].name,"-");
 			PORTALS [i].tag = "portal";
 
-			Color tmp = CORE.HexToColor (COLORS [int.Parse (SPLIT [0])-1]);
-			PORTALS [i].GetComponent <ColorParticles> ().init (tmp);
+			Color tmpColor = CORE.HexToColor (COLORS [int.Parse (SPLIT [0])-1]);
+			PORTALS [i].GetComponent <ColorParticles> ().init (tmpColor);
 			int [] T = GET_TABLE_ID (int.Parse (SPLIT[1]));
 			TABLE[(int)T[0]][(int)T[1]].ID = SPLIT [0];
 			TABLE[(int)T[0]][(int)T[1]].PORTAL = PORTALS [i].transform;
