@@ -59,6 +59,7 @@ public class Hints : MonoBehaviour {
 
     public void GET_HINTS()
     {
+        CORE.APP_STORE();
     }
 
     public void LAST_HINT()

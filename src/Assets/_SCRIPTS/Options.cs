@@ -89,7 +89,7 @@ public class Options : MonoBehaviour
 		if ((ObscuredString)S != CORE.SHARED.OPTIONS_SAVE)
 		{
 			CORE.SHARED.OPTIONS_SAVE = S;
-			ES2.Save(S,"skyspark.sav?tag=OPTIONS&encrypt=true&password=SAVE_PASSWORD_PLACEHOLDER");
+			ES2.Save(S,"skyspark.sav?tag=OPTIONS&encrypt=true&password=OPTIONS_PASSWORD");
 		}
 
 		iTween.StopByName("optionsScale");
