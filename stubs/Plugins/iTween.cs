@@ -65,11 +65,10 @@ public class iTween : MonoBehaviour
 			to = kind == "value" ? Number(args, "to") : args[kind];
 		}
 		float t = duration <= 0f ? 1f : Math.Min(1f, (elapsed - delay) / duration);
-		float e = t == 1f ? 1f : Ease((string)args["easetype"], t);
+		float e = Ease((string)args["easetype"], t);
 		if (kind == "value")
 		{
-			float v = (float)from + ((float)to - (float)from) * e;
-			Message("onupdate", v);
+			Message("onupdate", t == 1f ? (float)to : (float)from + ((float)to - (float)from) * e);
 		}
 		else
 		{
