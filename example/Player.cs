@@ -39,15 +39,20 @@ public static class Player
 				else ((Button)selectable).onClick.Invoke();
 				break;
 			case "drag":
-				var tiles = Object.FindObjectsOfType<Game>()[0].TILES;
-				var path = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
-				Mouse(tiles[path[0]], "OnMouseDown");
-				foreach (var i in path.Skip(1)) Mouse(tiles[i], "OnMouseEnter");
-				Mouse(tiles[path[0]], "OnMouseUp");
+				var game = Object.FindObjectsOfType<Game>().FirstOrDefault();
+				if (game == null || game.TILES.Count == 0)
+				{
+					Host.Print("no board to drag on");
+					break;
+				}
+				var path = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(i => game.TILES[int.Parse(i)]).ToList();
+				Mouse(path[0], "OnMouseDown");
+				foreach (var tile in path.Skip(1)) Mouse(tile, "OnMouseEnter");
+				Mouse(path[0], "OnMouseUp");
 				break;
 			case "send":
 				var message = rest.Split(',', 3);
-				GameObject.Find(message[0]).SendMessage(message[1], message.Length > 2 ? message[2] : null);
+				GameObject.Find(message[0])?.SendMessage(message[1], message.Length > 2 ? message[2] : null);
 				break;
 			case "wait":
 				Host.Run(float.Parse(rest, CultureInfo.InvariantCulture));
@@ -90,9 +95,10 @@ public static class Player
 			}
 		}
 		var game = Object.FindObjectsOfType<Game>().FirstOrDefault();
-		if (game != null && game.TILES.Count > 0)
-			for (int r = 0; r < game.rows; r++)
-				screen.AppendLine("  " + string.Join(" ", game.TILES.Skip(r * game.rows).Take(game.rows).Select(t => t.ID)));
+		if (game == null || game.TILES.Count == 0) return screen.ToString();
+		for (int r = 0; r < game.rows; r++)
+			screen.AppendLine("  " + string.Join(" ", game.TILES.Skip(r * game.rows).Take(game.rows).Select(t => t.ID)));
+		if (game.HINT_ACTIVE) screen.AppendLine("  hint: " + string.Join(" ", game.PATH));
 		return screen.ToString();
 	}
 

@@ -7,4 +7,13 @@ var saves = Environment.GetEnvironmentVariable("SKYSPARK_SAVES")
 Player.Start(saves);
 string line;
 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
-	if (line.Trim().Length > 0) Player.Do(line);
+{
+	try
+	{
+		if (line.Trim().Length > 0) Player.Do(line);
+	}
+	catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
+	{
+		Console.WriteLine("can't read that: " + e.Message);
+	}
+}

@@ -2,6 +2,7 @@
 // onupdate and oncomplete messages; Stop and StopByName. A tween is a component on its object, run by the frames.
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -27,14 +28,16 @@ public class iTween : MonoBehaviour
 
 	public static void Stop()
 	{
-		foreach (var t in FindObjectsOfType<iTween>()) t.End();
+		foreach (var t in All()) t.End();
 	}
 
 	public static void StopByName(string name)
 	{
-		foreach (var t in FindObjectsOfType<iTween>())
+		foreach (var t in All())
 			if (name.Equals(t.args["name"])) t.End();
 	}
+
+	static iTween[] All() => Host.objects.SelectMany(g => g.components.OfType<iTween>()).ToArray();
 
 	static void Launch(GameObject target, Hashtable args, string kind)
 	{
