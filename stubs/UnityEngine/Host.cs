@@ -34,9 +34,10 @@ namespace UnityEngine
 			return g;
 		}
 
+		// Runs frames until that much game time has passed (slower while Time.timeScale is below 1).
 		public static void Run(float seconds)
 		{
-			for (int i = 0; i < Mathf.RoundToInt(seconds / step); i++) Frame();
+			for (float end = Time.time + seconds - step / 2; Time.time < end;) Frame();
 		}
 
 		public static void Frame()

@@ -48,7 +48,6 @@ namespace UnityEngine
 		public static Color Lerp(Color x, Color y, float t) => t >= 1f ? y : new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		public override bool Equals(object o) => o is Color c && this == c;
 		public override int GetHashCode() => (r, g, b, a).GetHashCode();
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
 	public struct Color32
@@ -63,9 +62,7 @@ namespace UnityEngine
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static int Abs(int v) => Math.Abs(v);
-		public static float Abs(float v) => Math.Abs(v);
 	}
 
 	public static class Random
@@ -224,9 +221,8 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public Color startColor = Color.white;
-		public bool isPlaying;
 
-		public void Play() => isPlaying = true;
+		public void Play() { }
 		public void Clear() { }
 	}
 
