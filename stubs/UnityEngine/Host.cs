@@ -86,7 +86,6 @@ namespace UnityEngine
 				loading = null;
 				foreach (var g in objects.Where(g => g.transform.parent == null && !g.keep).ToList())
 					foreach (var x in g.Tree()) x.destroyed = true;
-				objects.RemoveAll(g => g.destroyed);
 				Application.loadedLevelName = scene;
 				scenes[scene]();
 			}
