@@ -52,6 +52,7 @@ public static class Player
 				break;
 			case "send":
 				var message = rest.Split(',', 3);
+				if (message.Length < 2) goto default;
 				GameObject.Find(message[0])?.SendMessage(message[1], message.Length > 2 ? message[2] : null);
 				break;
 			case "wait":

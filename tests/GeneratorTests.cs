@@ -15,6 +15,7 @@ public class GeneratorTests : Driver
 		for (int i = 0; i < 30 && CORE.FINAL == string.Empty; i++) Do("generate 2");
 		var levels = CORE.FINAL.Split(",\n", StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim('"')).ToList();
 		Assert.NotEmpty(levels);
+		Assert.All(CORE.ATT, a => Assert.InRange(int.Parse(a.Split('-')[2]), 4, 9));
 		Assert.Equal(CORE.SUCCESS_COUNT, levels.Count);
 
 		foreach (var level in levels)

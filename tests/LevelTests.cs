@@ -111,6 +111,8 @@ public class LevelTests : Driver
 		Solve(Level("beginner1", 1));
 		Assert.DoesNotContain(Host.printed, l => l.Contains("kongregate.stats.submit"));
 
+		Do("send ! SHARED !");
+		Assert.Contains(Host.printed, l => l.StartsWith("commands:"));
 		Do("send ! SHARED !,OnKongregateAPILoaded,7|ann|t0k", "send ! SHARED !,OnKongregateUserSignedIn,8|bob|t1k");
 		Assert.Equal("bob", SHARED.WEB.username);
 		Assert.Equal(8, SHARED.WEB.userId);

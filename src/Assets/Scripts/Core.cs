@@ -300,7 +300,7 @@ public class Core : MonoBehaviour
 	{
 		for ( var i = arr.Length - 1; i > 0; i-- )
 		{
-			var r = Random.Range(0, i);
+			var r = Random.Range(0, i + 1);
 			var tmp = arr[i];
 			arr[i] = arr[r];
 			arr[r] = tmp;
@@ -311,7 +311,7 @@ public class Core : MonoBehaviour
 	{
 		for ( var i = arr.Length - 1; i > 0; i-- )
 		{
-			var r = Random.Range(0, i);
+			var r = Random.Range(0, i + 1);
 			var tmp = arr[i];
 			arr[i] = arr[r];
 			arr[r] = tmp;
@@ -339,7 +339,7 @@ public class Core : MonoBehaviour
 	{
 		float M = float.Parse(string.Empty + DMG);
 		CAMERA_SHAKE.CancelShake();
-		float s = DMG/20;
+		float s = DMG/20.0f;
 		Vector3 O = new Vector3(s,s,s);
 		Vector3 X = new Vector3(M/3.0f, M/8.0f, M/5.0f);
 		CAMERA_SHAKE.Shake(CAMERA_SHAKE.shakeType, 2, O, X, 0.05f*M, 50.0f, 0.2f, 1.0f, true);

@@ -178,7 +178,7 @@ public class Game : MonoBehaviour {
 			Destroy (SPARKS [i]);
 		}
 		for (int i=0; i < LINES.Count; i++) {
-			Destroy (LINES [i]);
+			Destroy (LINES [i].gameObject);
 		}
 		for (int i=0; i < TILES.Count; i++) {
 			Destroy (TILES [i].gameObject);

@@ -47,12 +47,12 @@ public class Generator : MonoBehaviour {
 		CORE = GetComponent<Core>();
 		string[] maxXs = new string[]{"0.2-0.8", "0.25-0.75", "0.3-0.7"};
 
-		string[] L = new string[maxXs.Length * 7 * 4];
+		string[] L = new string[maxXs.Length * 6 * 4];
 
 		int k = 0;
 		for(int j=0; j<maxXs.Length; j++)
 		{
-			for(int i=4; i<11; i++)
+			for(int i=4; i<10; i++)
 			{
 				for(int s=2; s<6; s++)
 				{
@@ -73,8 +73,8 @@ public class Generator : MonoBehaviour {
 	private void SET_ATT(string s)
 	{
 		string[] ss = CORE.SPLIT(s, "-");
-		maxXTiles = float.Parse(ss[0]);
-		minTotal = float.Parse(ss[1]);
+		maxXTiles = float.Parse(ss[0], System.Globalization.CultureInfo.InvariantCulture);
+		minTotal = float.Parse(ss[1], System.Globalization.CultureInfo.InvariantCulture);
 		maxPortals = int.Parse(ss[2]);
 		maxStep = int.Parse(ss[3]);
 	}
