@@ -95,7 +95,7 @@ public class Core : MonoBehaviour
 			SHARED = GameObject.Find("! SHARED !").GetComponent<Shared>();
 		}else
 		{
-			GameObject G = (GameObject)Instantiate(SHARED_PREFAB);
+			GameObject G = Instantiate(SHARED_PREFAB);
 			G.name = "! SHARED !";
 			SHARED = G.GetComponent<Shared>();
 			SHARED.init();

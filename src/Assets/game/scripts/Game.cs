@@ -79,15 +79,14 @@ public class Game : MonoBehaviour {
 		}
 
 		for (int i=0;i<tileCount;i++){
-			TILES.Add ((Instantiate (TILE) as GameObject).AddComponent <Tile> ());
+			TILES.Add (Instantiate (TILE).AddComponent <Tile> ());
 			int [] T = GET_TABLE_ID (i);
 			TILES[i].TABLE_ID = T;
-			Tile tmpT = TILES[i];
 
-			TABLE[(int)T[0]][(int)T[1]] = TILES [i];
+			TABLE[T[0]][T[1]] = TILES [i];
 			Vector3 tmpPos = new Vector3 ((i*0.2f) - Mathf.Floor (i/rows) * rows*0.2f, 0, -0.2f*Mathf.Floor (i/rows));
 			TILES[i].transform.position = tmpPos;
-			tmpT.origTilePosition = tmpPos;
+			TILES[i].origTilePosition = tmpPos;
 
 			if (UNDO [0] [i].ToString () == "X") {
 				TILES [i].DISABLE ();	
@@ -101,12 +100,12 @@ public class Game : MonoBehaviour {
 		for (int i=0; i<gemCount; i++) {
 			string [] SPLIT = CORE.SPLIT (GEMS [i].name, "-");
 			Vector3 pos = TILES [int.Parse (SPLIT [1])].transform.position;
-			GameObject spark = Instantiate (GEM_SPARK) as GameObject;
+			GameObject spark = Instantiate (GEM_SPARK);
 			spark.transform.parent = GEMS [i].transform;
 			spark.transform.localPosition = Vector3.zero;
 			GEMS [i].tag = "Exploder";
 			GEMS [i].transform.position = new Vector3 (pos.x, pos.y+0.28f, pos.z);
-			GEMS [i].GetComponent <Renderer>().material = Instantiate (GEM_MATERIAL) as Material;
+			GEMS [i].GetComponent <Renderer>().material = Instantiate (GEM_MATERIAL);
 			GEMS [i].GetComponent <Renderer> ().material.color = CORE.HexToColor (GEM_COLORS [i]);
 			spark.GetComponent <ColorParticles> ().init (CORE.HexToColor (GEM_COLORS [i]));
 			Gem gc = GEMS [i].AddComponent <Gem> ();
@@ -116,8 +115,8 @@ public class Game : MonoBehaviour {
 			gc.gemPosition = GEMS [i].transform.position;
 			gc.color = CORE.HexToColor (GEM_COLORS [i]);
 			int [] T = GET_TABLE_ID (int.Parse (SPLIT [1]));
-			TABLE[(int)T[0]][(int)T[1]].ID = SPLIT[0];
-			TABLE[(int)T[0]][(int)T[1]].GEM = gc;
+			TABLE[T[0]][T[1]].ID = SPLIT[0];
+			TABLE[T[0]][T[1]].GEM = gc;
 		}
 
 		for (int i=0; i<PORTALS.Count; i++) {
@@ -127,8 +126,8 @@ public class Game : MonoBehaviour {
 			Color tmpColor = CORE.HexToColor (COLORS [int.Parse (SPLIT [0])-1]);
 			PORTALS [i].GetComponent <ColorParticles> ().init (tmpColor);
 			int [] T = GET_TABLE_ID (int.Parse (SPLIT[1]));
-			TABLE[(int)T[0]][(int)T[1]].ID = SPLIT [0];
-			TABLE[(int)T[0]][(int)T[1]].PORTAL = PORTALS [i].transform;
+			TABLE[T[0]][T[1]].ID = SPLIT [0];
+			TABLE[T[0]][T[1]].PORTAL = PORTALS [i].transform;
 		}
 
 		GEM_ENDS ();			
@@ -214,7 +213,7 @@ public class Game : MonoBehaviour {
 				GEMS [c].tag = "Exploder";
 
 				int [] T = GET_TABLE_ID (i);
-				TABLE[(int)T[0]][(int)T[1]].init ("GEM", GEMS [c].transform, UNDO[0][i].ToString());
+				TABLE[T[0]][T[1]].init ("GEM", GEMS [c].transform, UNDO[0][i].ToString());
 				c++;
 			}
 		}
@@ -230,10 +229,10 @@ public class Game : MonoBehaviour {
 			if (UNDO [0] [i].ToString () != "0") {
 				if (int.TryParse (UNDO [0] [i].ToString (), out N)) {
 					int [] T = GET_TABLE_ID (i);
-					Vector3 pos = TABLE[(int)T[0]][(int)T[1]].transform.position;
+					Vector3 pos = TABLE[T[0]][T[1]].transform.position;
 					pos.y = 0.22f;
 					PORTALS.Add (Instantiate (PORTAL,pos, Quaternion.identity) as GameObject);
-					TABLE[(int)T[0]][(int)T[1]].init ("PORTAL", PORTALS [c].transform, UNDO[0][i].ToString());
+					TABLE[T[0]][T[1]].init ("PORTAL", PORTALS [c].transform, UNDO[0][i].ToString());
 					PORTALS [c].name = N.ToString () + "-" + i.ToString ();
 					c++;
 				}
@@ -254,7 +253,7 @@ public class Game : MonoBehaviour {
 				SPARKS [j].transform.position = tmp;
 				SPARKS [j].GetComponent <ColorParticles> ().init (GET_GEM_COLOR (UNDO[0][i].ToString().ToUpper ()));
 				int [] T = GET_TABLE_ID (i);
-				TABLE[(int)T[0]][(int)T[1]].init ("SPARK", SPARKS [j].transform, UNDO[0][i].ToString());
+				TABLE[T[0]][T[1]].init ("SPARK", SPARKS [j].transform, UNDO[0][i].ToString());
 			}
 		}
 	}
