@@ -64,7 +64,7 @@ public class Core : MonoBehaviour
 			return;
 		}
 
-		string LEVEL = (string)SHARED.CHOSEN_LEVEL;
+		string LEVEL = SHARED.CHOSEN_LEVEL;
 
 		if (SHARED.TUTORIAL)
 		{
@@ -81,7 +81,7 @@ public class Core : MonoBehaviour
 
 	public void LOAD_LEVEL(string L)
 	{
-		DATA = SPLIT((string)SHARED.PACK, " - ");
+		DATA = SPLIT(SHARED.PACK, " - ");
 		GAME.LEVEL_TEXT.text = DATA[2];
 		GAME.BOTTOM_TEXT.text = DATA[0] + "  -  " + DATA[1] + "  gem";
 		NEXT_LEVEL.init();
@@ -242,19 +242,17 @@ public class Core : MonoBehaviour
 	public int MAX_LEVEL()
 	{
 		string x = DATA[0][0].ToString().ToUpper() + DATA[1];
-		int L = (int)(ObscuredInt)SHARED.GetType().GetField(x).GetValue(SHARED);
-		return L;
+		return (ObscuredInt)SHARED.GetType().GetField(x).GetValue(SHARED);
 	}
 
 	public void ADD_MAX_LEVEL()
 	{
 		string x = DATA[0][0].ToString().ToUpper() + DATA[1];
-		ObscuredInt L = (ObscuredInt) (int.Parse(DATA[2])+1);
-		if (((int)L) > 5001) return;
+		ObscuredInt L = int.Parse(DATA[2])+1;
+		if (L > 5001) return;
 		SHARED.GetType().GetField(x).SetValue(SHARED, L);
-		int z = (int)L;
 
-		ES2.Save(z, "skyspark.sav?tag="+x+"&encrypt=true&password=6"+x+"3"+x[0].ToString()+"0"+x[1].ToString()+"9");
+		ES2.Save<int>(L, "skyspark.sav?tag="+x+"&encrypt=true&password=6"+x+"3"+x[0].ToString()+"0"+x[1].ToString()+"9");
 	}
 
 	public void CONNECTING(string S)
