@@ -155,15 +155,13 @@ public class NextLevel : MonoBehaviour {
     {
         string[] T = CORE.DATA;
 
-        string PACK = T[0];
-        string DIFFICULTY = T[1];
+        string DIFFICULTY = T[0];
+        string GEMS = T[1];
 
-        string LEVEL_NAME = string.Empty;
+        string LEVEL = CORE.GET_LEVEL(DIFFICULTY + GEMS, LEVEL_TO_LOAD);
 
-        LEVEL_NAME = CORE.GET_LEVEL(PACK + DIFFICULTY, LEVEL_TO_LOAD);
-
-        CORE.SHARED.CHOSEN_LEVEL = LEVEL_NAME;
-        CORE.SHARED.PACK = PACK + " - " + DIFFICULTY + " - " + LEVEL_TO_LOAD;
+        CORE.SHARED.CHOSEN_LEVEL = LEVEL;
+        CORE.SHARED.PACK = DIFFICULTY + " - " + GEMS + " - " + LEVEL_TO_LOAD;
 
         Resources.UnloadUnusedAssets();
 

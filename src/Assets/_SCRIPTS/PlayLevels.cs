@@ -166,7 +166,7 @@ public class PlayLevels : MonoBehaviour
 
 		CORE.DATA = CORE.SPLIT(CHOSEN+" - "+PACK+" - 1"," - ");
 		PAGE = 1+Mathf.FloorToInt((CORE.MAX_LEVEL()-1)/25);
-		if (PAGE > 200) PAGE = 200;
+		if (PAGE > MAX_PAGES) PAGE = MAX_PAGES;
 		UPDATE_LEVEL_BUTTONS();
 
 		GEM_PACKS.SetActive(false);
@@ -185,13 +185,13 @@ public class PlayLevels : MonoBehaviour
 	{
 		CORE.SHARED.AUDIO.playSound("gem"+Random.Range(10,15),0.5f,0.9f+Random.Range(0f,0.3f),false);
 		PAGE--;
-		if (PAGE < 1) PAGE = 200;
+		if (PAGE < 1) PAGE = MAX_PAGES;
 		UPDATE_LEVEL_BUTTONS();
 	}
 
 	void UPDATE_LEVEL_BUTTONS()
 	{
-		int maxLevel = CORE.MAX_LEVEL(), a;
+		int maxLevel = CORE.MAX_LEVEL(), level;
 
 		pageText.text = PAGE+" / "+MAX_PAGES;
 
@@ -201,8 +201,8 @@ public class PlayLevels : MonoBehaviour
 			T.text = ""+((PAGE-1)*25+i+1);
 			T.fontSize = T.text.Length > 3 ? 30 : 38;
 
-			a = int.Parse(LB.TEXT[i].text);
-			if (a <= maxLevel)
+			level = int.Parse(LB.TEXT[i].text);
+			if (level <= maxLevel)
 			{
 				LB.CHECK[i].gameObject.SetActive(true);
 				LB.BUTTON[i].interactable = true;
@@ -212,7 +212,7 @@ public class PlayLevels : MonoBehaviour
 				LB.CHECK[i].gameObject.SetActive(false);
 				LB.BUTTON[i].interactable = false;
 			}
-			if (a == maxLevel)
+			if (level == maxLevel)
 			{
 				LB.CHECK[i].gameObject.SetActive(false);
 			}
