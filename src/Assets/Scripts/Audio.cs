@@ -16,7 +16,7 @@ public class Audio : MonoBehaviour {
 	{
 		if (SOURCE[29] != null) return;
 
-		for (int i = 0; i < 30; i++)
+		for (int i = 0; i < SOURCE.Length; i++)
 		{
 			SOURCE[i] = gameObject.AddComponent<AudioSource>();
 		}
@@ -102,8 +102,6 @@ public class Audio : MonoBehaviour {
 	{
 		if (SOURCE[29].clip != null && A == SOURCE[29].clip.name) return;
 		
-		float v = V;
-		
 		if (SOURCE[29].isPlaying)
 			SOURCE[29].Stop();
 		
@@ -116,7 +114,7 @@ public class Audio : MonoBehaviour {
 
 		if (!CORE.SHARED.MUSIC_ON)SOURCE[29].Pause();
 		
-		iTween.ValueTo(gameObject, iTween.Hash("name", "PlayMusic", "delay", 0.1f, "from", 0, "to", v, "time", 3.0f, "easeType", "linear", "onupdate", "AMBIENT_VOL", "onupdatetarget", gameObject));
+		iTween.ValueTo(gameObject, iTween.Hash("name", "PlayMusic", "delay", 0.1f, "from", 0, "to", V, "time", 3.0f, "easeType", "linear", "onupdate", "AMBIENT_VOL", "onupdatetarget", gameObject));
 	}
 
 	public void MUTE_MUSIC()

@@ -335,7 +335,7 @@ public class Core : MonoBehaviour
 
 	public void SHAKE(int DMG)
 	{
-		float M = float.Parse(string.Empty + DMG);
+		float M = DMG;
 		CAMERA_SHAKE.CancelShake();
 		float s = DMG/20.0f;
 		Vector3 O = new Vector3(s,s,s);

@@ -27,7 +27,7 @@ public class Hints : MonoBehaviour {
 
         CORE.SHARED.AUDIO.playSound("open" + Random.Range(1, 4), 1, 0.9f + Random.Range(0.0f, 0.3f));
 
-        SHOW_LAST_HINT.SetActive((CORE.GAME.PATH != null && CORE.GAME.PATH.Length > 0) ? true: false);
+        SHOW_LAST_HINT.SetActive(CORE.GAME.PATH != null && CORE.GAME.PATH.Length > 0);
 
         USE_HINT_BUTTON.interactable= (CORE.SHARED.HINTS < 1) ? false: true;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class Tile : MonoBehaviour 
 {
@@ -13,8 +12,6 @@ public class Tile : MonoBehaviour
 	public Transform SPARK;
 	Rigidbody RB;
 	Core CORE;
-
-	private static Dictionary<string,int> bn;
 
 	public void init(string E, Transform T, string D)
 	{
@@ -45,9 +42,6 @@ public class Tile : MonoBehaviour
 		DROPPED = true;
 		RB.useGravity = true;
 		RB.isKinematic = false;
-		
-		Vector3 V = origTilePosition;
-		V.y += 0.3f;
 		
 		float X = Random.Range(0.1f,1f);
 		float Y = Random.Range(1f,2.5f);

@@ -136,7 +136,7 @@ public class Generator : MonoBehaviour {
 		rows = (int)Mathf.Sqrt (tiles);
 
 		int sum = 0;
-		while(sum <= (int)(tiles * minTotal) || sum >= (int)(tiles * 1.0f))
+		while(sum <= (int)(tiles * minTotal) || sum >= tiles)
 		{
 			sum = 0;
 			STEPS.Clear();
