@@ -290,8 +290,7 @@ public class Core : MonoBehaviour
 
 	public GameObject FX(GameObject E, Transform C)
 	{
-		GameObject G = Instantiate(E, C.position, Quaternion.identity) as GameObject;
-		return G;
+		return Instantiate(E, C.position, Quaternion.identity) as GameObject;
 	}
 
 	public void RNG_INT(int[] arr)
@@ -385,10 +384,9 @@ public class Core : MonoBehaviour
 
 	public string GET_LEVEL(string P, int L)
 	{
-		string A = string.Empty;
 		TextAsset T = Resources.Load("Levels/"+P) as TextAsset;
 		string[] S = SPLIT(T.text,",\n");
-		A = S[L-1];
+		string A = S[L-1];
 		S = null;
 		T = null;
 		Resources.UnloadUnusedAssets();
