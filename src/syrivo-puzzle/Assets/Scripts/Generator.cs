@@ -453,20 +453,13 @@ public class Generator : MonoBehaviour {
 			}
 		}
 
-		string str = string.Empty;
 		for(int i=0; i<maxPortals; i++)
 		{
-			str += sparkCount[i];
-			if(i != maxPortals-1)
-			{
-				str += " - ";
-			}
 			if(sparkCount[i] != 2)
 			{
 				SPARK_FAIL_COUNT++;
 				return false;
 			}
-
 		}
 
 		return true;
@@ -682,7 +675,6 @@ public class Generator : MonoBehaviour {
 	
 	private void CLEAN_LONE_X()
 	{
-		int countX = 0;
 		for(int i=0; i<rows; i++)
 		{
 			for(int j=0; j<rows; j++)
@@ -691,7 +683,6 @@ public class Generator : MonoBehaviour {
 				{
 					if(IS_LONE_X(new int[]{i, j}))
 					{
-						countX++;
 						TABLE[i][j] = "X";
 						TABLE_START[i][j] = "X";
 					}
